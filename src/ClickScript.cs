@@ -1,0 +1,15 @@
+/*
+ * Tracks whether the pointer is down: Down sets clickedIs and Up clears it.
+ */
+using UnityEngine;
+
+public class ClickScript : MonoBehaviour {
+	public bool clickedIs;
+	
+	public void Down() {
+		clickedIs = true;
+	}
+    public void Up() {
+		clickedIs = false;
+	}
+}

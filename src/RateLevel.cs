@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RateLevel : MonoBehaviour {
+
+    public GameObject[] stars;
+	public GameObject rateTable;
+	public static bool isOnline;
+	public GameObject loading;
+	public GameObject thankYou;
+
+    void Awake () {
+		if (PlayerPrefs.HasKey (SavingSandboxLevel.levelName +"rating")) {
+			Destroy (gameObject);
+		}
+		if (isOnline) {
+			gameObject.SetActive (true);
+		}else {
+			gameObject.SetActive (false);
+		}
+	}
+
+	private void OnEnable(){
+		if (isOnline) {
+			GetComponent<enablingSizeAnim> ().Enable ();
+			GetComponent<Animation> ().Play ("rate");
+		}
+	}
+
+    public void Rate(int rating)
+    {
+		StartCoroutine (Rates (rating));
+    }
+	public IEnumerator Rates(int rating){
+		loading.SetActive (true);
+		yield return new WaitForSeconds (0.2f);
+		for (int i = 0; i < stars.Length; i++)
+		{
+			if (i < rating)
+			{
+				stars[i].SetActive(true);
+			}else
+			{
+				stars[i].SetActive(false);
+			}
+		}
+		var resumeDetails = new System.Collections.Specialized.NameValueCollection();
+		resumeDetails.Add("name", SavingSandboxLevel.levelName + ".level");
+		resumeDetails.Add("value", rating.ToString ());
+
+		var Client = new System.Net.WebClient();
+		Client.UploadValues("http://levels.example/rate.php", "POST", resumeDetails);
+		loading.SetActive (false);
+		thankYou.SetActive (true);
+		PlayerPrefs.SetString(SavingSandboxLevel.levelName + "rating", "true");
+		Invoke ("Delete", 2f);
+	}
+
+	void Delete(){
+		GetComponent<enablingSizeAnim> ().Exit ();
+		Destroy (gameObject, 1f);
+	}
+}

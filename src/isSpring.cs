@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class isSpring : MonoBehaviour {
+
+	void Awake () 
+	{
+		Massive.springCount ++;
+	}
+
+	void Update () {
+	
+	}
+}

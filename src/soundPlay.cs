@@ -1,0 +1,44 @@
+/*
+ * Starts or mutes two audio sources from static flags set elsewhere, such as ClickScript's
+ * playHelic. Update starts a sound once when its flag turns on and mutes it while the flag is off,
+ * so Play is only called again after the flag has been off for at least a frame.
+ */
+using UnityEngine;
+
+public class soundPlay : MonoBehaviour
+{
+    public AudioSource soundhover;
+    public AudioSource soundHelic;
+
+    public static bool playHover;
+    public static bool playHelic;
+    private bool isPLayingHv;
+    private bool isPLayingHc;
+
+    private bool PlaySound(AudioSource sound){
+        sound.mute = false;
+        sound.Play();
+        return true;
+    }
+
+    void Update()
+    {
+        if(playHover){
+            if(!isPLayingHv){
+                isPLayingHv = PlaySound(soundhover);
+            }
+        } else {
+            soundhover.mute = true;
+            isPLayingHv = false;
+        }
+        
+        if(playHelic){
+            if(!isPLayingHc){
+                isPLayingHc = PlaySound(soundHelic);
+            }
+        } else {
+            soundHelic.mute = true;
+            isPLayingHc = false;
+        }
+    }
+}

@@ -64,8 +64,8 @@ public class CameraHandler : MonoBehaviour {
 					selectedCamera.transform.position = targetPos;
 				}
 				
-				// A pinch is only evaluated on the frame in which both touches begin.
-				if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Began && Input.GetTouch(1).phase == TouchPhase.Began) {
+				// A pinch is evaluated on every frame in which both touches move.
+				if (Input.touchCount == 2 && Input.GetTouch(0).phase == TouchPhase.Moved && Input.GetTouch(1).phase == TouchPhase.Moved) {
 					selectedCamera.GetComponent<MouseTransform>().enabled = false;
 					cam.StopAllCoroutines();	
 								

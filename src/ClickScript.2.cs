@@ -5,9 +5,8 @@
  */
 using UnityEngine;
 
-public class ClickScript : MonoBehaviour
+public partial class ClickScript : MonoBehaviour
 {
-    public bool clickedIs;
     void Start()
     {
         Input.multiTouchEnabled = true;

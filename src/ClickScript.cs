@@ -3,7 +3,7 @@
  */
 using UnityEngine;
 
-public class ClickScript : MonoBehaviour {
+public partial class ClickScript : MonoBehaviour {
 	public bool clickedIs;
 	
 	public void Down() {

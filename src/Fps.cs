@@ -1,6 +1,7 @@
 /*
  * Optionally caps the frame rate at targetFrame in Awake, before Start records the real-time
- * baseline and resets the frame counter.
+ * baseline and resets the frame counter. Update counts frames and, every updateInterval seconds of
+ * real time, computes fps and shows it in text when showFps is set.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,5 +29,18 @@ public class Fps : MonoBehaviour {
 	void Start () {
 		lastInterval = Time.realtimeSinceStartup; //устанавливаем вретменной интервал при старте игры
 		frames = 0; //устанавливаем кол-во пройденных кадров при старте игры
+	}
+
+	void Update () {
+		frames++;
+		float timeNow = Time.realtimeSinceStartup;
+		if(timeNow > lastInterval + updateInterval) {
+			fps = frames / (timeNow - lastInterval);
+			frames = 0;
+			lastInterval = timeNow;
+			if(showFps) {
+				text.text = fps.ToString("f2");
+			}
+		}
 	}
 }

@@ -1,6 +1,7 @@
 /*
  * Runs the level-select menu. Play hides the main menu; from then on, each frame, Update reads
- * SnapScrolling.selectedPanID, fades the shared background material to that pan's texture and
+ * the scene's IndependenceScrolling.selectedPanID, fades the shared background material to that
+ * pan's texture and
  * slides the matching CloudAnimation groups in while sliding the others out. A fade is two chained
  * coroutines that share the alpha field: ChangeBackground lowers it below zero, then
  * VisibleBackground swaps the texture and raises it again. An alpha of exactly 1 on the material
@@ -10,7 +11,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
 
 public class Menu : MonoBehaviour
 {
@@ -175,7 +175,7 @@ public class Menu : MonoBehaviour
         // coroutines, and each restarted coroutine still moves one easing step.
         if (choose)
         {
-            switch (SnapScrolling.selectedPanID)
+            switch (FindObjectOfType<IndependenceScrolling>().selectedPanID)
             {
                 case 0:
                     {

@@ -132,7 +132,7 @@ public class Placer : MonoBehaviour
             return;
         }
 
-        currentId = SnapScrolling.selectedPanID;
+        currentId = FindObjectOfType<IndependenceScrolling>().selectedPanID;
         if (Input.GetMouseButtonDown(0))
         {
             if (options == OPTIONS.Fill)

@@ -138,7 +138,7 @@ public class Table_loader : MonoBehaviour {
 				// id.
 				int netid = Convert.ToInt32(uploader.Upload (id+"]"+levelName+".level", PlayerPrefs.GetString("login"))); // Загружаем уровень и получаем главный идентификатор уровня
 				print (netid);
-				GameObject.Find ("netid").GetComponent<Id>().id = netid; // запоминаем этот идентификатор
+				transform.Find ("netid").GetComponent<Id>().id = netid; // запоминаем этот идентификатор
 			}
 			if(File.Exists(Application.persistentDataPath+"/"+id+"]"+levelName+".miss")) // если файл со списком заданий существует
 			{

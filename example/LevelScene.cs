@@ -150,6 +150,7 @@ public class LevelScene
         var handler = item.GetComponent<DragHandeler>();
         handler.OnBeginDrag(data);
         handler.OnDrag(data);
+        handler.OnDrag(data);
         target.GetComponent<IDropHandler>()?.OnDrop(data);
         handler.OnEndDrag(data);
     }

@@ -18,6 +18,7 @@ public class EditorTests : SceneTest
         b.AddComponent<Id>().id = id;
         b.AddComponent<BoxCollider2D>().size = new Vector2(1.3f, 1.3f);
         b.tag = id == 18 ? "spawn" : id == 19 ? "Finish" : "Untagged";
+        if (id == 19) b.AddComponent<Finish>();
         return b;
     }
 
@@ -275,5 +276,49 @@ public class EditorTests : SceneTest
         Host.Frame();
         Assert.Equal("sandboxloader", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(2, File.ReadAllLines(Application.persistentDataPath + "/7]Bridge.level").Length);
+    }
+
+    [Fact]
+    public void TheLoaderSetsUpASavedSandboxLevelForPlay()
+    {
+        Build();
+        string level = Application.persistentDataPath + "/7]Bridge";
+        File.WriteAllLines(level + ".level", new[] { "{\"p\":{\"x\":0,\"y\":0},\"id\":18}", "{\"p\":{\"x\":20,\"y\":0},\"id\":19}", "{\"p\":{\"x\":0,\"y\":-1.31},\"id\":3}" });
+        File.WriteAllLines(level + ".miss", new[] { "{\"missionType\":2,\"value\":1}" });
+        GameObject scene = Obj("Scene", null);
+        scene.SetActive(false);
+        SavingSandboxLevel saver = scene.AddComponent<SavingSandboxLevel>();
+        saver.blocksPrefabs = placer.blocks;
+        saver.loadLevel = true;
+        Transform cameraPoint = Obj("defaultCameraPosition", scene.transform).transform;
+        Massive mas = Obj("Canvas", scene.transform).AddComponent<Massive>();
+        mas.background = new GameObject[0];
+        var manager = scene.AddComponent<SandboxManager>();
+        manager.defaultCameraPos = cameraPoint;
+        manager.mas = mas;
+        manager.countDown = Obj("Count", scene.transform, typeof(Text)).GetComponent<Text>();
+        manager.levelLabel = Obj("Label", scene.transform, typeof(Text)).GetComponent<Text>();
+        var inventory = Obj("Blocks_manager", scene.transform).AddComponent<Blocks_manager>();
+        inventory.isLoad = true;
+        inventory.instBlocks = new[] { placer.blocks[2], placer.blocks[1] };
+        inventory.slots = new[] { Obj("Holder0", scene.transform), Obj("Holder1", scene.transform) };
+        scene.SetActive(true);
+        Array missions = Missions(true);
+
+        Assert.Equal(new[] { 3 }, Ids);
+        GameObject finish = GameObject.Find("finish");
+        Assert.Null(finish.transform.parent);
+        Assert.Same(manager.countDown, finish.GetComponent<Finish>().count);
+        Assert.Equal(new Vector3(0, 1.32f, 0), cameraPoint.position);
+        Assert.Equal(new Vector3(-4.25f, 5.07f, 0), (Vector3)mas.temp);
+        Assert.Equal("Level Bridge", manager.levelLabel.text);
+        Assert.Equal(new[] { 3, 2 }, inventory.slots.Select(h => h.transform.childCount));
+        Assert.Equal(2, inventory.slots[1].transform.GetChild(0).GetComponent<Id>().id);
+        Assert.Equal(new[] { "Collect 1 bonuses" }, Texts(missions));
+
+        Obj("Loading", canvas.transform).SetActive(false);
+        manager.LoadSandbox("Menu");
+        Host.Frame();
+        Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 }

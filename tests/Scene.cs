@@ -17,6 +17,7 @@ public abstract class SceneTest
         Massive.detailCount = 0;
         Timer.time = 0;
         Level_manager.levels.Clear();
+        CreateLevel.levelCount = 0;
     }
 
     /// <summary>A level scene with its camera intro played out, ready for building.</summary>

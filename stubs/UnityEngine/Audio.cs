@@ -11,10 +11,8 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public float volume = 1f, pitch = 1f;
-        public bool isPlaying;
         public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
-        public void Stop() => isPlaying = false;
+        public void Play() => playCount++;
     }
 
     public static class AudioListener

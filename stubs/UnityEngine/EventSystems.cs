@@ -20,7 +20,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, delta;
+        public Vector2 position;
     }
 
     public interface IEventSystemHandler { }

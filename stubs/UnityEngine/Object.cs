@@ -110,7 +110,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Host.ActiveObjects().FirstOrDefault(g => g.name == name);
         public static GameObject FindGameObjectWithTag(string tag) => Host.ActiveObjects().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Host.ActiveObjects().Where(g => g.tag == tag).ToArray();
     }
 
@@ -140,7 +139,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) Host.EnabledChanged(mb);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -166,7 +164,6 @@ namespace UnityEngine
             Host.invokes.Add(new Host.Invocation(this, methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => Host.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => Host.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Host.invokes.Any(i => i.owner == this && i.method == methodName);
     }
 
     public class Transform : Component, IEnumerable
@@ -244,7 +241,6 @@ namespace UnityEngine
             Siblings.Remove(this);
             Siblings.Add(this);
         }
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 

@@ -10,8 +10,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-
     public struct LayerMask
     {
         public int value;
@@ -22,7 +20,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float mass = 1f;
         public float gravityScale = 1f;
         public Vector2 centerOfMass;
@@ -30,7 +27,7 @@ namespace UnityEngine
         /// <summary>The forces and torque added so far.</summary>
         public Vector2 force;
         public float torque;
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force) => force += f;
+        public void AddForce(Vector2 f) => force += f;
         public void AddForceAtPosition(Vector2 f, Vector2 position)
         {
             force += f;
@@ -140,8 +137,6 @@ namespace UnityEngine
             var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
             if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) =>
-            ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         static IEnumerable<Collider2D> Colliders(int layerMask) => Host.ActiveObjects()
             .Where(g => (layerMask & (1 << g.layer)) != 0)
@@ -182,7 +177,7 @@ namespace UnityEngine
     }
     public abstract class AnchoredJoint2D : Joint2D
     {
-        public Vector2 anchor, connectedAnchor;
+        public Vector2 connectedAnchor;
     }
     public class FixedJoint2D : AnchoredJoint2D { }
     public class SpringJoint2D : AnchoredJoint2D
@@ -196,9 +191,5 @@ namespace UnityEngine
         public bool useMotor;
         public JointMotor2D motor;
     }
-    public class ConstantForce2D : Behaviour
-    {
-        public Vector2 force, relativeForce;
-        public float torque;
-    }
+    public class ConstantForce2D : Behaviour { }
 }

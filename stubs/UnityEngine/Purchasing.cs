@@ -33,7 +33,6 @@ namespace UnityEngine.Purchasing
         readonly List<Product> products;
         internal ProductCollection(IEnumerable<Product> products) { this.products = products.ToList(); }
         public Product WithID(string id) => products.FirstOrDefault(p => p.definition.id == id);
-        public Product[] all => products.ToArray();
     }
 
     public class PurchaseEventArgs

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
         /// <summary>Plain: the host sets it where a moving camera matters.</summary>
         public Vector3 velocity;
 
@@ -52,7 +51,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material;
     }
     public class SpriteRenderer : Renderer
     {

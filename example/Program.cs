@@ -42,7 +42,7 @@ public static class Program
         Console.WriteLine("The car reaches the finish: countdown " + level.count.text);
         for (int second = 0; second < 4 && !level.clearLevel.activeSelf; second++)
         {
-            Host.Seconds(1);
+            Host.Seconds(1.02f);
             Console.WriteLine("  countdown " + level.count.text);
         }
         Console.WriteLine("Level cleared panel shown: " + level.clearLevel.activeSelf + ", finished: " + Finish.finished);

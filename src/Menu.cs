@@ -1,12 +1,11 @@
 /*
  * Runs the level-select menu. Play hides the main menu; from then on, each frame, Update reads
  * the scene's IndependenceScrolling.selectedPanID, fades the shared background material to that
- * pan's texture and
- * slides the matching CloudAnimation groups in while sliding the others out. A fade is two chained
- * coroutines that share the alpha field: ChangeBackground lowers it below zero, then
- * VisibleBackground swaps the texture and raises it again. An alpha of exactly 1 on the material
- * means no fade is running. The menu also toggles the settings buttons and the global audio
- * volume.
+ * pan's texture and slides the matching CloudAnimation groups in while sliding the others out. A
+ * fade is two chained coroutines that share the alpha field: ChangeBackground lowers it below
+ * zero, then VisibleBackground swaps the texture and raises it again. An alpha of exactly 1 on the
+ * material means no fade is running. The menu also toggles the settings buttons and the global
+ * audio volume.
  */
 using System.Collections;
 using System.Collections.Generic;

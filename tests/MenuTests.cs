@@ -7,14 +7,6 @@ using Xunit;
 
 public class MenuTests : SceneTest
 {
-    static GameObject Off(string name, Transform parent = null, params System.Type[] components)
-    {
-        GameObject go = Obj(name, parent);
-        go.SetActive(false);
-        foreach (var t in components) go.AddComponent(t);
-        return go;
-    }
-
     static CloudAnimation Clouds(string name)
     {
         var clouds = Obj(name, null).AddComponent<CloudAnimation>();

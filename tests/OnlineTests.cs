@@ -24,13 +24,6 @@ public class OnlineTests : SceneTest, IDisposable
     string Note => Notifications.instance.notification.Find("text").GetComponent<Text>().text;
     Transform Table => create.table;
 
-    static GameObject Off(string name, Transform parent, params Type[] components)
-    {
-        GameObject go = Obj(name, parent, components);
-        go.SetActive(false);
-        return go;
-    }
-
     static GameObject Row(string name, Type script, bool online)
     {
         GameObject row = Host.Prefab(new GameObject(name, typeof(RectTransform)));

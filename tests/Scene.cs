@@ -30,6 +30,15 @@ public abstract class SceneTest
         return level;
     }
 
+    /// <summary>An inactive object: its components wake when it is switched on, with their fields set.</summary>
+    protected static GameObject Off(string name, Transform parent = null, params System.Type[] components)
+    {
+        GameObject go = Obj(name, parent);
+        go.SetActive(false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
+
     protected static GameObject Obj(string name, Transform parent = null, params System.Type[] components)
     {
         var go = new GameObject(name, typeof(RectTransform));

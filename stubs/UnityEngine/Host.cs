@@ -148,15 +148,17 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour mb) => !mb.destroyed && mb.enabled && mb.awoken && mb.gameObject.activeInHierarchy;
 
+        static List<MonoBehaviour> Behaviours() => ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+
         static void Broadcast(string message)
         {
-            foreach (MonoBehaviour mb in ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour mb in Behaviours())
                 if (Live(mb)) Call(mb, message);
         }
 
         static void RunStarts()
         {
-            foreach (MonoBehaviour mb in ActiveObjects().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour mb in Behaviours())
             {
                 if (!Live(mb) || mb.started) continue;
                 mb.started = true;
@@ -365,8 +367,7 @@ namespace UnityEngine
             {
                 t.position = src.transform.position;
                 t.rotation = src.transform.rotation;
-                Vector3 ws = src.transform.lossyScale, ps = parent.lossyScale;
-                t.localScale = new Vector3(ps.x == 0 ? 0 : ws.x / ps.x, ps.y == 0 ? 0 : ws.y / ps.y, ps.z == 0 ? 0 : ws.z / ps.z);
+                t.localScale = Transform.Divide(src.transform.lossyScale, parent.lossyScale);
             }
             if (copy.activeInHierarchy) Activate(copy);
             return original is GameObject ? (T)(Object)copy : (T)(Object)copy.components[src.components.IndexOf((Component)(Object)original)];

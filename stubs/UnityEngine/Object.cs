@@ -196,9 +196,11 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
-            return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+            return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale);
         }
+        /// <summary>Component-wise a / b, with 0 where b is 0.</summary>
+        internal static Vector3 Divide(Vector3 a, Vector3 b) =>
+            new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         public void Translate(Vector3 translation) => position += rotation * translation;
 
         public Transform parent { get => parentTransform; set => SetParent(value, true); }
@@ -216,8 +218,7 @@ namespace UnityEngine
             {
                 position = wp;
                 rotation = wr;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                localScl = new Vector3(ps.x == 0 ? 0 : ws.x / ps.x, ps.y == 0 ? 0 : ws.y / ps.y, ps.z == 0 ? 0 : ws.z / ps.z);
+                localScl = Divide(ws, p == null ? Vector3.one : p.lossyScale);
             }
             Host.ActiveChanged(gameObject, wasActive);
         }

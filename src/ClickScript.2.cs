@@ -1,7 +1,7 @@
 /*
- * Tracks whether screen touch 0 is held, wherever it lands: clickedIs turns true when that touch
- * begins and false when it ends or no touch remains. On the object named Gas it also sets the
- * static playHelic flag, which soundPlay reads.
+ * Turns multi-touch on, and on the object named Gas sets the static playHelic flag, which
+ * soundPlay reads, while screen touch 0 is held: true when that touch begins, false when it
+ * ends or no touch remains. clickedIs is left to Down and Up.
  */
 using UnityEngine;
 
@@ -22,17 +22,14 @@ public partial class ClickScript : MonoBehaviour
                     if(gameObject.name == "Gas"){
                         soundPlay.playHelic = true;
                     }
-                    clickedIs = true;
                     break;
                 case TouchPhase.Ended:
                     if(gameObject.name == "Gas"){
                         soundPlay.playHelic = false;
                     }
-                    clickedIs = false;
                     break;
             }
         } else {
-            clickedIs = false;
             soundPlay.playHelic = false;
         }
     }

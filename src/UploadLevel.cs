@@ -87,7 +87,6 @@ public class uploadLevel : MonoBehaviour
             Destroy(levelsAuthorTable.GetChild(i).gameObject);
         }
         levelsAuthorTable.GetComponent<RectTransform>().sizeDelta = new Vector2(0, 0);
-        scrollid = 0;
         StartCoroutine(LevelAuthorList(PlayerPrefs.GetString("login")));
     }
 
@@ -273,7 +272,6 @@ public class uploadLevel : MonoBehaviour
         WebClient Client = new WebClient();
         var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/author.php"), "POST", resumeDetails));
         rows = response.Split('\n');
-        scrollid += showCount;
         StartCoroutine(ShowAuthorList());
     }
 

@@ -45,7 +45,7 @@ public class OnlineTests : SceneTest, IDisposable
         return row;
     }
 
-    void Build()
+    void Build(bool startUploader = true)
     {
         canvas = Off("Canvas", null);
         Off("Loading", canvas.transform);
@@ -90,7 +90,7 @@ public class OnlineTests : SceneTest, IDisposable
         GameObject notes = Off("Notes", null, typeof(Notifications));
         notes.GetComponent<Notifications>().notification = Obj("Note", notes.transform).transform;
         foreach (string n in new[] { "Complete", "Fail", "text" }) Obj(n, notes.transform.GetChild(0), typeof(Text));
-        foreach (GameObject root in new[] { canvas, up, errors.gameObject, effects, notes }) root.SetActive(true);
+        foreach (GameObject root in new[] { canvas, up, errors.gameObject, effects, notes }) root.SetActive(root != up || startUploader);
         sandbox.SetActive(true);
         Host.Frames(5);
     }
@@ -280,6 +280,21 @@ public class OnlineTests : SceneTest, IDisposable
         uploader.AuthorRefresh();
         uploader.Refresh();
         Assert.True(uploader.internetErrorAuthor.activeSelf && uploader.internetError.activeSelf);
+    }
+
+    [Fact]
+    public void ARegisteredPlayersListScrollsToTheNextPage()
+    {
+        Build(false);
+        Upload("ann", "L1", "L2", "L3", "L4", "L5", "L6");
+        PlayerPrefs.SetString("login", "ann");
+        uploader.showCount = 2;
+        uploader.gameObject.SetActive(true);
+        Host.Frames(8);
+        Assert.Equal(6, uploader.levelsAuthorTable.childCount);
+        uploader.DynamicLoading();
+        Host.Frames(5);
+        Assert.Equal(new[] { "L6", "L5", "L4", "L3" }, Names(uploader.levelsTable));
     }
 
     [Fact]

@@ -94,6 +94,8 @@ public class PlayTests : SceneTest
     public void GasAndDragTurnTheBodyAndSwitchTheThrusters()
     {
         LevelScene level = ReadyLevel();
+        level.playButtons.SetActive(true);
+        level.playButtons.GetComponent<AllGrounded>().Search();
         GameObject hull = Obj("Hull", null, typeof(Rigidbody2D));
         GameObject rocket = Obj("Rocket", null, typeof(Rigidbody2D), typeof(FixedJoint2D), typeof(ConstantForce2D), typeof(Animator));
         rocket.GetComponent<FixedJoint2D>().connectedBody = hull.GetComponent<Rigidbody2D>();
@@ -104,33 +106,42 @@ public class PlayTests : SceneTest
         Host.Frame();
         ClickScript gas = level.playButtons.transform.Find("Gas").GetComponent<ClickScript>();
 
+        ClickScript drag = level.playButtons.transform.Find("Drag").GetComponent<ClickScript>();
+        Rigidbody2D body = hull.GetComponent<Rigidbody2D>();
+
         gas.Down();
-        Host.Frame();
-        Assert.Equal(-0.2f, hull.GetComponent<Rigidbody2D>().rotation, 4);
+        Host.Frames(5);
+        Assert.Equal(-1f, body.rotation, 4);
         Assert.True(rocket.GetComponent<ConstantForce2D>().enabled);
         Assert.True(rocket.GetComponent<Animator>().enabled);
         gas.Up();
         Host.Frame();
+        Assert.Equal(-1f, body.rotation, 4);
+        Assert.False(rocket.GetComponent<ConstantForce2D>().enabled);
+        drag.Down();
+        Host.Frames(2);
+        Assert.Equal(-0.6f, body.rotation, 4);
         Assert.False(rocket.GetComponent<ConstantForce2D>().enabled);
     }
 
     [Fact]
-    public void TouchesHoldTheButtonsAndStartTheHelicopterSound()
+    public void TouchesLeaveTheButtonsAndStartTheHelicopterSound()
     {
         LevelScene level = ReadyLevel();
         level.playButtons.SetActive(true);
         level.playButtons.GetComponent<AllGrounded>().Search();
-        ClickScript gas = level.playButtons.transform.Find("Gas").GetComponent<ClickScript>();
+        ClickScript drag = level.playButtons.transform.Find("Drag").GetComponent<ClickScript>();
         Host.touches.Add(new Touch { phase = TouchPhase.Began });
         Host.Frame();
-        Assert.True(gas.clickedIs);
+        drag.Down();
         Assert.True(soundPlay.playHelic);
+        Assert.False(level.playButtons.transform.Find("Gas").GetComponent<ClickScript>().clickedIs);
         Host.touches[0] = new Touch { phase = TouchPhase.Ended };
         Host.Frame();
-        Assert.False(gas.clickedIs);
+        Assert.False(soundPlay.playHelic);
         Host.touches.Clear();
         Host.Frame();
-        Assert.False(soundPlay.playHelic);
+        Assert.True(drag.clickedIs);
     }
 
     [Fact]

@@ -27,7 +27,7 @@ public class AllGrounded : MonoBehaviour
                 if (wheels[i].GetComponent<Wheel>().grounded)
                 {
                     allGrounded = true;
-                    return;
+                    continue;
                 }
             }
             allGrounded = false;

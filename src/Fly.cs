@@ -1,8 +1,8 @@
 /*
  * Pushes a jointed flying part every physics step with a force of speed squared plus tilt, clamped
- * between minForce and maxForce. A fall faster than 10 starts DecForce, which redirects the push
- * and lowers maxForce. AllGrounded.allGrounded restores the direction and the ceiling. CheckForce,
- * run 0.5 s after Start, rescales the limits from Massive.
+ * between minForce and maxForce. A fall faster than 10 starts DecForce once, which redirects the
+ * push and lowers maxForce. AllGrounded.allGrounded stops it and restores the direction and the
+ * ceiling. CheckForce, run 0.5 s after Start, rescales the limits from Massive.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -19,6 +19,7 @@ public class Fly : MonoBehaviour {
 
 	public float force;
 	public float defaultMaxForce;
+	private bool decreasing;
 	
 	void Start () {
 		if(GetComponent<FixedJoint2D>() == null) {
@@ -41,11 +42,13 @@ public class Fly : MonoBehaviour {
 		if(force < 0) {
 			force = 0;
 		}
-		if(rg.velocity.y < -10) {
+		if(rg.velocity.y < -10 && !decreasing) {
+			decreasing = true;
 			StartCoroutine("DecForce");
 		}
 		if(AllGrounded.allGrounded) {
 			StopCoroutine("DecForce");
+			decreasing = false;
 			forceVector = Vector2.up;
 			maxForce = defaultMaxForce;
 		}

@@ -48,7 +48,7 @@ public class ItemDetectionSpring : MonoBehaviour
 		{
 			if (topD.collider)
 			{ 
-				ropeShooter = topD.rigidbody.gameObject;
+				ropeShooter = topD.rigidbody != null ? topD.rigidbody.gameObject : gameObject;
 				SpringJoint2D lockBlockTop = gameObject.AddComponent(typeof(SpringJoint2D)) as SpringJoint2D;
 				lockBlockTop.connectedBody = topD.rigidbody;
 				lockBlockTop.autoConfigureDistance = false;
@@ -80,7 +80,7 @@ public class ItemDetectionSpring : MonoBehaviour
 		{
 			if (rightD.collider)
 			{ 
-				ropeShooter = rightD.rigidbody.gameObject;
+				ropeShooter = rightD.rigidbody != null ? rightD.rigidbody.gameObject : gameObject;
 				SpringJoint2D lockBlockRight = gameObject.AddComponent (typeof(SpringJoint2D)) as SpringJoint2D;
 				lockBlockRight.connectedBody = rightD.rigidbody;
 				lockBlockRight.autoConfigureDistance = false;
@@ -91,7 +91,7 @@ public class ItemDetectionSpring : MonoBehaviour
 
 			if (leftD.collider)
 			{ 
-				connect = leftD.rigidbody.gameObject;
+				connect = leftD.rigidbody != null ? leftD.rigidbody.gameObject : gameObject;
 				SpringJoint2D lockBlockLeft = gameObject.AddComponent (typeof(SpringJoint2D)) as SpringJoint2D;
 				lockBlockLeft.autoConfigureDistance = false;
 				lockBlockLeft.distance = 1.5f;

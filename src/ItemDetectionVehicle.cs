@@ -21,15 +21,15 @@ public class ItemDetectionVehicle : MonoBehaviour
 		{ 
 			WheelJoint2D lockBlockTop = gameObject.GetComponent(typeof(WheelJoint2D)) as WheelJoint2D;
 
-			if (topD.transform.eulerAngles.z == 90 || topD.transform.eulerAngles.z == 89.99999f)
+			if (Mathf.RoundToInt(topD.transform.eulerAngles.z) == 90)
 			{
 				lockBlockTop.connectedAnchor = new Vector2(-0.6811541f, -0.009868227f);
 			}
-			else if (topD.transform.eulerAngles.z == 180)
+			else if (Mathf.RoundToInt(topD.transform.eulerAngles.z) == 180)
 			{
 				lockBlockTop.connectedAnchor = new Vector2(-0.000974006f, 0.670686f);
 			}
-			else if (topD.transform.eulerAngles.z == 270)
+			else if (Mathf.RoundToInt(topD.transform.eulerAngles.z) == 270)
 			{
 				lockBlockTop.connectedAnchor = new Vector2(0.6979272f, -0.02574609f);
 			}
@@ -45,15 +45,15 @@ public class ItemDetectionVehicle : MonoBehaviour
 		{ 
 			WheelJoint2D lockBlockBottom = gameObject.GetComponent(typeof(WheelJoint2D)) as WheelJoint2D;
 
-			if (bottomD.transform.eulerAngles.z == 180)
+			if (Mathf.RoundToInt(bottomD.transform.eulerAngles.z) == 180)
 			{
 				lockBlockBottom.connectedAnchor = new Vector2(-0.006975987f, -0.6790418f);
 			}
-			else if (bottomD.transform.eulerAngles.z == 90 || bottomD.transform.eulerAngles.z == 89.99999f)
+			else if (Mathf.RoundToInt(bottomD.transform.eulerAngles.z) == 90)
 			{
 				lockBlockBottom.connectedAnchor = new Vector2(0.6747725f, 0.0007569691f);
 			}
-			else if (bottomD.transform.eulerAngles.z == 270)
+			else if (Mathf.RoundToInt(bottomD.transform.eulerAngles.z) == 270)
 			{
 				lockBlockBottom.connectedAnchor = new Vector2(-0.6733893f, 0.0007042191f);
 			}
@@ -69,15 +69,15 @@ public class ItemDetectionVehicle : MonoBehaviour
 		{
 			WheelJoint2D lockBlockRight = gameObject.GetComponent(typeof(WheelJoint2D)) as WheelJoint2D;
 			
-			if (rightD.transform.eulerAngles.z == 270)
+			if (Mathf.RoundToInt(rightD.transform.eulerAngles.z) == 270)
 			{
 				lockBlockRight.connectedAnchor = new Vector2(0.007300933f, -0.6726893f);
 			}
-			else if (rightD.transform.eulerAngles.z == 90 || rightD.transform.eulerAngles.z == 89.99999f)
+			else if (Mathf.RoundToInt(rightD.transform.eulerAngles.z) == 90)
 			{
 				lockBlockRight.connectedAnchor = new Vector2(0.01467468f, 0.6814178f);
 			}
-			else if (rightD.transform.eulerAngles.z == 180)
+			else if (Mathf.RoundToInt(rightD.transform.eulerAngles.z) == 180)
 			{
 				lockBlockRight.connectedAnchor = new Vector2(0.6727516f, -0.01194952f);
 			}
@@ -94,15 +94,15 @@ public class ItemDetectionVehicle : MonoBehaviour
 		{ 
 			WheelJoint2D lockBlockLeft = gameObject.GetComponent(typeof(WheelJoint2D)) as WheelJoint2D;
 			
-			if (leftD.transform.eulerAngles.z == 180)
+			if (Mathf.RoundToInt(leftD.transform.eulerAngles.z) == 180)
 			{
 				lockBlockLeft.connectedAnchor = new Vector2(-0.6691073f, 0.006089739f);
 			}
-			else if (leftD.transform.eulerAngles.z == 90 || leftD.transform.eulerAngles.z == 89.99999f)
+			else if (Mathf.RoundToInt(leftD.transform.eulerAngles.z) == 90)
 			{
 				lockBlockLeft.connectedAnchor = new Vector2(-0.006089643f, -0.6691069f);
 			}
-			else if (leftD.transform.eulerAngles.z == 270)
+			else if (Mathf.RoundToInt(leftD.transform.eulerAngles.z) == 270)
 			{
 				lockBlockLeft.connectedAnchor = new Vector2(-0.001789724f, 0.6702004f);
 			}

@@ -19,6 +19,7 @@ public class Notifications : MonoBehaviour
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
 
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
     public void ShowNotification(string text, string header)
@@ -29,6 +30,7 @@ public class Notifications : MonoBehaviour
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
 
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
     public void ShowFailNotification(string text)
@@ -38,6 +40,7 @@ public class Notifications : MonoBehaviour
         notification.Find("text").GetComponent<Text>().text = text;
         notification.gameObject.SetActive(true);
 
+        CancelInvoke("Disable");
         Invoke("Disable", timeNot);
     }
     public void Disable()

@@ -37,15 +37,16 @@ public class Slot : MonoBehaviour, IDropHandler {
 
     /// <summary>
     /// The checks read neighbouring slots by index: for number 7 and m 5 they read slots 7, 5, 1
-    /// and 11. An index outside the array throws and the catch skips only that side, so slots at
-    /// the edge still run their other checks.
+    /// and 11. Slots 7 and 5 are read only while they lie in the same row of m as this slot. An
+    /// index outside the array throws and the catch skips only that side, so slots at the edge
+    /// still run their other checks.
     /// </summary>
     private void ChangeRotation(Slot slot){
         //up
         try {
             // Only a neighbour holding a forRotationGrid part is touched, and only while that
             // part's rotation flag is on.
-            if(mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if(slot.number % mas.m != 0 && mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
                 rg = mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
@@ -69,7 +70,7 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //down
         try {
-            if(mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if((slot.number - 1) % mas.m != 0 && mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
                 rg = mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
@@ -137,7 +138,7 @@ public class Slot : MonoBehaviour, IDropHandler {
             // connect part. On each side it uses the rotation opposite to the one the first group
             // gives a neighbour. If nothing is being dragged, the access throws and the check is
             // skipped.
-            if((mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0) && 
+            if(slot.number % mas.m != 0 && (mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0) && 
             (mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<connect>() != null)
             && (DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null)){
                 forRotationGrid rg;
@@ -159,7 +160,7 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //down
         try {
-            if((mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0)
+            if((slot.number - 1) % mas.m != 0 && (mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0)
             && (mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<connect>() != null)
             && (DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null)){
                 forRotationGrid rg;

@@ -55,7 +55,7 @@ public class SmoothCamera : MonoBehaviour
             // point by 0.31 units and scale the LevelCleared and Missions panels to 0.9.
             if(ratio > 2.0f){
                 Transform temp = GameObject.Find("defaultCameraPosition").transform;
-                temp.position = new Vector2(temp.position.x, temp.position.y + 0.31f); 
+                temp.position = new Vector3(temp.position.x, temp.position.y + 0.31f, temp.position.z); 
 
                 Transform canv = GameObject.Find("Canvas").transform;
                 canv.Find("LevelCleared").GetComponent<enablingSizeAnim>().toScale = new Vector2(0.9f, 0.9f);
@@ -89,7 +89,7 @@ public class SmoothCamera : MonoBehaviour
         mainCam.transform.position = finish.position;
         mainCam.orthographicSize = 18f;
         StartCoroutine(Animation(30));
-        StartCoroutine(LookLevel());
+        StartCoroutine("LookLevel");
         StartCoroutine(AnimationDown(5));
     }
 

@@ -66,6 +66,12 @@ public class BuildTests : SceneTest
         LevelScene.Drag(level.parts[0], level.slots[0].gameObject);
         Assert.Equal(90f, rotating.transform.localEulerAngles.z, 3);
         Assert.Equal(6, rotating.GetComponent<Id>().id);
+
+        // Slot 3 ends the first row of three: a drop on slot 4 leaves it alone.
+        rotating.transform.SetParent(level.slots[2].transform);
+        rotating.GetComponent<Id>().id = 5;
+        LevelScene.Drag(level.parts[1], level.slots[3].gameObject);
+        Assert.Equal(5, rotating.GetComponent<Id>().id);
     }
 
     [Fact]

@@ -96,6 +96,20 @@ public class CameraTests : SceneTest
     }
 
     [Fact]
+    public void OnAWideScreenTheIntroPansToTheRaisedPointAndStopsWhenItEnds()
+    {
+        Host.screenWidth = 2340;
+        LevelScene level = LevelScene.Build();
+        level.Make("Missions", level.canvas.transform, typeof(enablingSizeAnim));
+        Host.Frame();
+        for (int i = 0; i < 1000 && !level.panel.activeSelf; i++) Host.Frame();
+        Assert.Equal(new Vector3(0, 0.31f, -10), GameObject.Find("defaultCameraPosition").transform.position);
+        level.camera.transform.position = new Vector3(5, 5, -10);
+        Host.Frames(3);
+        Assert.Equal(new Vector3(5, 5, -10), level.camera.transform.position);
+    }
+
+    [Fact]
     public void TheSliderSetsTheZoom()
     {
         Build(false);

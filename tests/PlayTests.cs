@@ -148,11 +148,40 @@ public class PlayTests : SceneTest
     public void FlyPushesWithinItsLimits()
     {
         Massive.flyKol = 1;
+        AllGrounded.allGrounded = false;
         GameObject fly = Obj("Fly", null, typeof(Rigidbody2D), typeof(FixedJoint2D), typeof(Fly));
         fly.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 30);
         Host.Frame();
         Assert.Equal(400f, fly.GetComponent<Fly>().force);
         Assert.Equal(400f, fly.GetComponent<Rigidbody2D>().force.y);
+        fly.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -20);
+        Host.Seconds(0.2f);
+        Assert.Equal(398f, fly.GetComponent<Fly>().maxForce);
+    }
+
+    [Fact]
+    public void AWheelTakesTheAnchorOfItsTurnedNeighbour()
+    {
+        GameObject box = Obj("Box", null, typeof(Rigidbody2D), typeof(BoxCollider2D));
+        box.tag = "box";
+        box.transform.position = new Vector3(0, 1.3f);
+        box.transform.eulerAngles = new Vector3(0, 0, 269.9999f);
+        Off("Wheel", null, typeof(WheelJoint2D), typeof(ItemDetectionVehicle)).SetActive(true);
+        Host.Frame();
+        Assert.Equal(new Vector2(0.6979272f, -0.02574609f), GameObject.Find("Wheel").GetComponent<WheelJoint2D>().connectedAnchor);
+    }
+
+    [Fact]
+    public void ASpringBesideStaticGroundHangsFromItself()
+    {
+        Obj("Ground", null, typeof(BoxCollider2D)).transform.position = new Vector3(0, 1.4f);
+        GameObject spring = Off("Spring", null, typeof(LineRenderer), typeof(ItemDetectionSpring));
+        spring.GetComponent<ItemDetectionSpring>().y = true;
+        spring.SetActive(true);
+        Host.Frame();
+        Assert.Empty(Host.errors);
+        Assert.Null(spring.GetComponent<SpringJoint2D>().connectedBody);
+        Assert.Same(spring, spring.GetComponent<ItemDetectionSpring>().ropeShooter);
     }
 
     [Fact]
@@ -196,10 +225,15 @@ public class PlayTests : SceneTest
     {
         GameObject wheel = Obj("Wheel", null, typeof(Wheel));
         wheel.tag = "vehicle";
+        GameObject back = Obj("Back wheel", null, typeof(Wheel));
+        back.tag = "vehicle";
         GameObject ground = Obj("Ground", null, typeof(BoxCollider2D));
         var grounded = Obj("PlayButtons", null, typeof(AudioSource), typeof(AllGrounded)).GetComponent<AllGrounded>();
         grounded.Search();
         wheel.SendMessage("OnCollisionEnter2D", new Collision2D(ground.GetComponent<Collider2D>()));
+        Host.Frame();
+        Assert.False(AllGrounded.allGrounded);
+        back.SendMessage("OnCollisionEnter2D", new Collision2D(ground.GetComponent<Collider2D>()));
         Host.Frame();
         Assert.True(AllGrounded.allGrounded);
         wheel.SendMessage("OnCollisionExit2D", new Collision2D(ground.GetComponent<Collider2D>()));

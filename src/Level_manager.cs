@@ -48,7 +48,7 @@ public class Level_manager : MonoBehaviour {
                 if(levels.ContainsKey(ld.levelName))
                 {
                     levels[ld.levelName] = ld.levelStars;
-                    return;
+                    continue;
                 }
 
                 levels.Add(ld.levelName, ld.levelStars);

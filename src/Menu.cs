@@ -61,7 +61,7 @@ public class Menu : MonoBehaviour
     #region Private varriables
     /// <summary>
     /// This is not reset between fades, so each fade carries on from the value the previous one
-    /// left, just below 0 or around 1.
+    /// left: just below 0, or exactly 1 once a fade-in ends.
     /// </summary>
     private float alpha = 1f;
     /// <summary>
@@ -302,6 +302,8 @@ public class Menu : MonoBehaviour
     /// </summary>
     public void Background(Texture2D texture)
     {
+        // A fade still running is dropped, so only one coroutine moves the alpha.
+        StopAllCoroutines();
         StartCoroutine(ChangeBackground(texture));
     }
 
@@ -310,13 +312,13 @@ public class Menu : MonoBehaviour
     /// </summary>
     IEnumerator ChangeBackground(Texture2D texture)
     {
-        // With delta 0.01 and alpha starting at 1, the loop writes 1, 0.99, and so on down to
+        // With delta 0.01 and alpha starting at 1, the loop writes 0.99, 0.98, and so on down to
         // about 0, then one negative value, after which the check fails. Each step waits 1/speed
         // seconds.
         while (material.color.a >= 0)
         {
-            material.color = new Color(1, 1, 1, alpha);
             alpha -= delta;
+            material.color = new Color(1, 1, 1, alpha);
             yield return new WaitForSeconds(1 / speed);
         }
         // The fade-in starts only once alpha has gone below zero, so the texture is swapped while
@@ -332,7 +334,7 @@ public class Menu : MonoBehaviour
     IEnumerator VisibleBackground(Texture2D texture)
     {
         // The texture is swapped before the loop, so the new image fades in. The loop stops once
-        // alpha reaches 1 or slightly more.
+        // alpha reaches 1 or slightly more, and the alpha is then set to exactly 1.
         material.mainTexture = texture;
         while (material.color.a < 1f)
         {
@@ -341,6 +343,8 @@ public class Menu : MonoBehaviour
             yield return new WaitForSeconds(1 / speed);
 
         }
+        alpha = 1f;
+        material.color = new Color(1, 1, 1, alpha);
 
     }
 

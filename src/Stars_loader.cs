@@ -80,8 +80,8 @@ public class Stars_loader : MonoBehaviour {
 				}
 			}
 		}
-		sunPercents = Mathf.RoundToInt (completesSun * 100 / 15);
-		moonPercents = Mathf.RoundToInt (completesMoon * 100 / 15);
+		sunPercents = Mathf.RoundToInt (completesSun * 100 / 15f);
+		moonPercents = Mathf.RoundToInt (completesMoon * 100 / 15f);
 	}
 
 	void Update () {

@@ -27,7 +27,7 @@ public class MenuTests : SceneTest
         menu.sunSide = new Texture2D(1, 1);
         menu.moonSide = new Texture2D(1, 1);
         menu.sandboxSide = new Texture2D(1, 1);
-        menu.delta = 0.25f;
+        menu.delta = 0.05f;
         menu.speed = 50;
         menu.sunClouds = Clouds("Sun").gameObject;
         menu.moonClouds = Clouds("Moon").gameObject;
@@ -62,10 +62,12 @@ public class MenuTests : SceneTest
 
         menu.Play();
         Assert.Contains("closeMenu", menu.mainMenu.GetComponent<Animation>().played);
+        Host.Frames(4);
+        Assert.Equal(0.8f, menu.material.color.a, 3);
         Host.Seconds(1);
         Assert.Equal(0, scroll.selectedPanID);
         Assert.Same(menu.sunSide, menu.material.mainTexture);
-        Assert.True(menu.material.color.a >= 1f);
+        Assert.Equal(1f, menu.material.color.a);
         Assert.True(menu.sunClouds.GetComponent<CloudAnimation>().clouds[0].position.y > 9f);
 
         ((RectTransform)content.transform).anchoredPosition = new Vector2(-600, 0);
@@ -78,9 +80,13 @@ public class MenuTests : SceneTest
         Assert.True(menu.moonList.activeSelf);
         Assert.False(menu.planetsList.activeSelf);
         Assert.Contains("showmoon", menu.moonList.GetComponent<Animation>().played);
+        ((RectTransform)content.transform).anchoredPosition = Vector2.zero;
+        Host.Seconds(0.3f);
+        Assert.True(menu.material.color.a < 1f);
         menu.MainMenu();
-        Host.Seconds(1);
+        Host.Seconds(1.5f);
         Assert.Same(menu.defaultMenu, menu.material.mainTexture);
+        Assert.Equal(1f, menu.material.color.a);
 
         menu.Setting();
         menu.Setting();
@@ -137,7 +143,8 @@ public class MenuTests : SceneTest
         Level_manager.levels["Level1"] = 2;
         Level_manager.levels["Level16"] = 3;
         manager.Saving();
-        Level_manager.levels.Clear();
+        Level_manager.levels["Level1"] = 1;
+        Level_manager.levels.Remove("Level16");
 
         GameObject select = Off("Select", null, typeof(Stars_loader));
         var loader = select.GetComponent<Stars_loader>();
@@ -160,7 +167,7 @@ public class MenuTests : SceneTest
         Assert.Same(loader.active, loader.levels[1].GetComponent<Image>().sprite);
         Assert.False(loader.levels[2].GetComponent<Button>().enabled);
         Assert.Same(loader.three, loader.levels[15].transform.Find("Image").GetComponent<Image>().sprite);
-        Assert.Equal("6%", sunPercent.GetComponent<Text>().text);
+        Assert.Equal("7%", sunPercent.GetComponent<Text>().text);
         Assert.Equal("3/45", moonCount.GetComponent<Text>().text);
 
         Host.scenes = new[] { "Menu", "Level1", "Level2" };

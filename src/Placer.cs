@@ -17,6 +17,7 @@ public class Placer : MonoBehaviour
     private int fingerID = -1;
     private Transform map;
     public int waves = 0;
+    private int fillsWaiting = 0;
     public int eventCount = 0;
     public Transform[] tools;
     public bool spawner = false, finish = false;
@@ -238,7 +239,9 @@ public class Placer : MonoBehaviour
             PlaceCubeNear(pos, currentId);
             if (currentId == 18 || currentId == 19)
                 waves = 400;
+            fillsWaiting++;
             yield return new WaitForFixedUpdate();
+            fillsWaiting--;
             if (waves >= 400)
             {
                 if(filling == true)
@@ -254,6 +257,12 @@ public class Placer : MonoBehaviour
             StartCoroutine(Fill(new Vector2(pos.x, pos.y + 1.31f)));
             StartCoroutine(Fill(new Vector2(pos.x, pos.y - 1.31f)));
             waves++;
+            // An enclosed area ends before 400 waves: the fill is one event once no cell waits.
+            if (fillsWaiting == 0 && filling == true)
+            {
+                eventCount++;
+                filling = false;
+            }
 
             
         }
@@ -296,7 +305,7 @@ public class Placer : MonoBehaviour
             //up_right
             for (float x = startPos.x; x <= curPos.x; x += 1.33f)
             {
-                for (float y = startPos.y; y < curPos.y; y += 1.31f)
+                for (float y = startPos.y; y <= curPos.y; y += 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -309,7 +318,7 @@ public class Placer : MonoBehaviour
             //down_right
             for (float x = startPos.x; x <= curPos.x; x += 1.33f)
             {
-                for (float y = startPos.y; y > curPos.y; y -= 1.31f)
+                for (float y = startPos.y; y >= curPos.y; y -= 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -322,7 +331,7 @@ public class Placer : MonoBehaviour
             //down_left
             for (float x = startPos.x; x >= curPos.x; x -= 1.33f)
             {
-                for (float y = startPos.y; y > curPos.y; y -= 1.31f)
+                for (float y = startPos.y; y >= curPos.y; y -= 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -333,9 +342,9 @@ public class Placer : MonoBehaviour
         else if (startPos.x >= curPos.x && startPos.y <= curPos.y)
         {
             //up_left
-            for (float x = startPos.x; x >= curPos.x; x -= 1.34f)
+            for (float x = startPos.x; x >= curPos.x; x -= 1.33f)
             {
-                for (float y = startPos.y; y < curPos.y; y += 1.32f)
+                for (float y = startPos.y; y <= curPos.y; y += 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -374,7 +383,7 @@ public class Placer : MonoBehaviour
             //up_right
             for (float x = startPos.x; x <= curPos.x; x += 1.33f)
             {
-                for (float y = startPos.y; y < curPos.y; y += 1.31f)
+                for (float y = startPos.y; y <= curPos.y; y += 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -386,7 +395,7 @@ public class Placer : MonoBehaviour
             //down_right
             for (float x = startPos.x; x <= curPos.x; x += 1.33f)
             {
-                for (float y = startPos.y; y > curPos.y; y -= 1.31f)
+                for (float y = startPos.y; y >= curPos.y; y -= 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -398,7 +407,7 @@ public class Placer : MonoBehaviour
             //down_left
             for (float x = startPos.x; x >= curPos.x; x -= 1.33f)
             {
-                for (float y = startPos.y; y > curPos.y; y -= 1.31f)
+                for (float y = startPos.y; y >= curPos.y; y -= 1.31f)
                 {
 
                     Destroy(new Vector2(x, y));
@@ -408,9 +417,9 @@ public class Placer : MonoBehaviour
         else if (startPos.x >= curPos.x && startPos.y <= curPos.y)
         {
             //up_left
-            for (float x = startPos.x; x >=curPos.x; x-=1.34f)
+            for (float x = startPos.x; x >=curPos.x; x-=1.33f)
             {
-                for (float y = startPos.y; y < curPos.y; y+=1.32f)
+                for (float y = startPos.y; y <= curPos.y; y+=1.31f)
                 {
 
                     Destroy(new Vector2(x, y));

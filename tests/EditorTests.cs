@@ -104,24 +104,29 @@ public class EditorTests : SceneTest
         Choose(3);
         placer.ChangeOption("rectangle");
         Stroke(new Vector2(0, 0), new Vector2(5.32f, 3.93f));
-        Assert.Equal(15, Ids.Length);
+        Assert.Equal(20, Ids.Length);
+        Stroke(new Vector2(-1.33f, -3.93f), new Vector2(-5.32f, -2.62f));
+        Assert.Equal(28, Ids.Length);
 
         placer.ChangeOption("erase");
         Stroke(new Vector2(1.33f, 1.31f), new Vector2(2.66f, 1.31f));
         Host.Frame();
-        Assert.Equal(13, Ids.Length);
+        Assert.Equal(26, Ids.Length);
 
         placer.ChangeOption("fill");
         Choose(4);
         Stroke(new Vector2(1.33f, 1.31f));
         Host.Frames(3);
         Assert.Equal(2, Ids.Count(i => i == 4));
-        Assert.Equal(15, Ids.Length);
+        Assert.Equal(28, Ids.Length);
+        placer.Cancel();
+        Host.Frame();
+        Assert.Equal(26, Ids.Length);
 
         placer.ChangeOption("eraserec");
         Stroke(new Vector2(3.99f, 0), new Vector2(5.32f, 1.31f));
         Host.Frame();
-        Assert.Equal(13, Ids.Length);
+        Assert.Equal(22, Ids.Length);
     }
 
     [Fact]

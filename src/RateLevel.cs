@@ -49,8 +49,13 @@ public class RateLevel : MonoBehaviour {
 		resumeDetails.Add("name", SavingSandboxLevel.levelName + ".level");
 		resumeDetails.Add("value", rating.ToString ());
 
-		var Client = new System.Net.WebClient();
-		Client.UploadValues("http://levels.example/rate.php", "POST", resumeDetails);
+		using var Client = new System.Net.WebClient();
+		try {
+			Client.UploadValues("http://levels.example/rate.php", "POST", resumeDetails);
+		} catch {
+			loading.SetActive (false);
+			yield break;
+		}
 		loading.SetActive (false);
 		thankYou.SetActive (true);
 		PlayerPrefs.SetString(SavingSandboxLevel.levelName + "rating", "true");

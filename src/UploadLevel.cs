@@ -41,12 +41,14 @@ public class uploadLevel : MonoBehaviour
     public CreateLevel createLevel;
 
     int  types;
+    //search results are not paged
+    bool searching;
 
     //dynamic loading levels
     public void DynamicLoading()
     {
         //when scrollbar <= 0.2 then begin load levels
-        if (scrollbar.value <= 0.2f && rows.Length > 1)
+        if (scrollbar.value <= 0.2f && rows.Length > 1 && !searching)
         {
             StartCoroutine(LevelList(scrollid, showCount));
         }
@@ -236,6 +238,7 @@ public class uploadLevel : MonoBehaviour
         }
 
         loading.SetActive(true);
+        searching = false;
 
 
         yield return new WaitForEndOfFrame();
@@ -320,6 +323,7 @@ public class uploadLevel : MonoBehaviour
         }
         
         loading.SetActive(true);
+        searching = true;
 
         WebClient Client = new WebClient();
 
@@ -394,13 +398,13 @@ public class uploadLevel : MonoBehaviour
         int ind = levelname.LastIndexOf('.');
 
         if (levelname.Substring(ind) == ".level") { 
-            Table_loader.publishCount++;
-            PlayerPrefs.SetInt("publishCount",Table_loader.publishCount);
-            publishCount.text = "Published " + Table_loader.publishCount + "/10";
             NameValueCollection resumeDetails = new NameValueCollection();
             resumeDetails.Add("author", author);
             resumeDetails.Add("name", levelname.Substring(levelname.IndexOf("]") + 1));
             Client.UploadValues(new Uri("http://levels.example/uploadLevel.php"), "POST", resumeDetails); 
+            Table_loader.publishCount++;
+            PlayerPrefs.SetInt("publishCount",Table_loader.publishCount);
+            publishCount.text = "Published " + Table_loader.publishCount + "/10";
         }
 
 

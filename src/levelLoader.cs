@@ -32,19 +32,26 @@ public class levelLoader : MonoBehaviour {
             GameObject.Find("Canvas").transform.Find("Loading").gameObject.SetActive(false);
             yield break;
         }
-        ChangePlayCount(id);
-
         WebClient webClient = new WebClient();
+        try
+        {
+            ChangePlayCount(id);
 
-        print("http://levels.example/levels/" + newlevelname.Replace("]", "%5d"));
+            print("http://levels.example/levels/" + newlevelname.Replace("]", "%5d"));
 
-        webClient.DownloadFile
-        (
-            "http://levels.example/levels/" +
-            newlevelname.Replace("]", "%5d") + ".level",
-            Application.persistentDataPath + "/" +
-            newlevelname + ".level"
-        );
+            webClient.DownloadFile
+            (
+                "http://levels.example/levels/" +
+                newlevelname.Replace("]", "%5d") + ".level",
+                Application.persistentDataPath + "/" +
+                newlevelname + ".level"
+            );
+        }
+        catch
+        {
+            GameObject.Find("Canvas").transform.Find("Loading").gameObject.SetActive(false);
+            yield break;
+        }
         try
         {
             webClient.DownloadFile

@@ -36,8 +36,14 @@ public class reg : MonoBehaviour {
 		var resumeDetails = new System.Collections.Specialized.NameValueCollection();
 		resumeDetails.Add("login", log);
 
-		var Client = new System.Net.WebClient();
-		string result = System.Text.Encoding.UTF8.GetString (Client.UploadValues("http://levels.example/reg.php", "POST", resumeDetails));
+		using var Client = new System.Net.WebClient();
+		string result;
+		try {
+			result = System.Text.Encoding.UTF8.GetString (Client.UploadValues("http://levels.example/reg.php", "POST", resumeDetails));
+		} catch {
+			showError.Error ("Please, check your internet connection.");
+			return;
+		}
 
 		if (result == "false") {
 			showError.Error ("This login is already used. Please enter a different login.");

@@ -19,6 +19,8 @@ public class OnlineTests : SceneTest, IDisposable
 
     public OnlineTests() { WebRequest.DefaultWebProxy = new WebProxy(server.Urls.First()); }
     public void Dispose() => server.StopAsync().GetAwaiter().GetResult();
+    /// <summary>A proxy on a closed loopback port: every request fails as with the server unreachable.</summary>
+    static readonly WebProxy unreachable = new WebProxy("http://127.0.0.1:1");
 
     string Error => errors.error.transform.Find("errortext").GetComponent<Text>().text;
     string Note => Notifications.instance.notification.Find("text").GetComponent<Text>().text;
@@ -167,6 +169,11 @@ public class OnlineTests : SceneTest, IDisposable
         registration.Registration();
         Assert.Equal("This login is already used. Please enter a different login.", Error);
         Assert.False(PlayerPrefs.HasKey("login"));
+        WebRequest.DefaultWebProxy = unreachable;
+        registration.logintype.text = "bob";
+        registration.Registration();
+        Assert.Equal("Please, check your internet connection.", Error);
+        Assert.False(PlayerPrefs.HasKey("login"));
     }
 
     void Publish(GameObject row)
@@ -258,6 +265,9 @@ public class OnlineTests : SceneTest, IDisposable
         uploader.Searches(1);
         Host.Frames(6);
         Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, Names(list));
+        uploader.DynamicLoading();
+        Host.Frames(5);
+        Assert.Equal(new[] { "Alpha", "Beta", "Gamma" }, Names(list));
         var filter = Obj("Filter", null, typeof(publishSearch)).GetComponent<publishSearch>();
         filter.table = list;
         filter.searchName = Obj("Text", null, typeof(InputField)).GetComponent<InputField>();
@@ -308,6 +318,12 @@ public class OnlineTests : SceneTest, IDisposable
         File.Delete(Application.persistentDataPath + "/9]Alpha.blocks");
         uploader.Refresh();
         Host.Frames(5);
+        WebRequest.DefaultWebProxy = unreachable;
+        uploader.levelsTable.GetChild(0).GetComponent<levelLoader>().LoadLev();
+        Host.Frame();
+        Assert.False(canvas.transform.Find("Loading").gameObject.activeSelf);
+        Assert.Equal("Scene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        WebRequest.DefaultWebProxy = new WebProxy(server.Urls.First());
         uploader.levelsTable.GetChild(0).GetComponent<levelLoader>().LoadLev();
         Host.Frame();
         Assert.Equal("sandboxloader", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -319,6 +335,11 @@ public class OnlineTests : SceneTest, IDisposable
 
         RateLevel rate = RateWindow();
         Assert.True(rate.gameObject.activeSelf);
+        WebRequest.DefaultWebProxy = unreachable;
+        rate.Rate(4);
+        Host.Seconds(0.3f);
+        Assert.False(rate.loading.activeSelf || rate.thankYou.activeSelf);
+        WebRequest.DefaultWebProxy = new WebProxy(server.Urls.First());
         rate.Rate(4);
         Host.Seconds(0.3f);
         Assert.True(rate.thankYou.activeSelf);

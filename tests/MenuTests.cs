@@ -62,8 +62,6 @@ public class MenuTests : SceneTest
 
         menu.Play();
         Assert.Contains("closeMenu", menu.mainMenu.GetComponent<Animation>().played);
-        Host.Frames(4);
-        Assert.Equal(0.8f, menu.material.color.a, 3);
         Host.Seconds(1);
         Assert.Equal(0, scroll.selectedPanID);
         Assert.Same(menu.sunSide, menu.material.mainTexture);

@@ -66,7 +66,7 @@ public class Blocks_manager : MonoBehaviour
 		{
 			for (int i = 0; i < block.Value; i++)
 			{
-				var inst = Instantiate(instBlocks[sBlock(block.Key)], slots[slotId].transform);
+				Instantiate(instBlocks[sBlock(block.Key)], slots[slotId].transform);
 			}
 			if (block.Value > 0)
 			{

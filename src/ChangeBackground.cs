@@ -16,8 +16,8 @@ public class ChangeBackground : MonoBehaviour
 
 	void Awake ()
 	{
-		cam = Camera.main.GetComponent<Camera> ();
-		ratio = (float)Screen.width / (float)Screen.height;
+		cam = Camera.main;
+		ratio = (float)Screen.width / Screen.height;
 		print ("Screen ratio:" + ratio);
 	}
 

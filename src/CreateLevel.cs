@@ -68,7 +68,7 @@ public class CreateLevel : MonoBehaviour {
 			levelCount = PlayerPrefs.GetInt ("levelCount");
 		}
 		if (levelName.text.Length > 0) {
-			GameObject l = Instantiate (level, table) as GameObject;
+			GameObject l = Instantiate (level, table);
 			table.GetComponent<RectTransform> ().sizeDelta = new Vector2 (0f, table.GetComponent<RectTransform> ().sizeDelta.y + 120f);
 			l.transform.Find ("label").Find ("Text").GetComponent<Text>().text = levelName.text;
 			l.transform.Find ("id").GetComponent<Id> ().id = levelCount;
@@ -78,7 +78,7 @@ public class CreateLevel : MonoBehaviour {
 			SaveLevels ();
 		}else {
 			levelName.text = "unnamed";
-			GameObject l = Instantiate(level, table) as GameObject;
+			GameObject l = Instantiate(level, table);
 			table.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, table.GetComponent<RectTransform> ().sizeDelta.y + 120f);
 			l.transform.Find ("label").Find ("Text").GetComponent<Text>().text = levelName.text;
 			l.transform.Find ("id").GetComponent<Id> ().id = levelCount;
@@ -126,7 +126,7 @@ public class CreateLevel : MonoBehaviour {
 				int levelnetid = PlayerPrefs.GetInt ("levelnetid" + i);
 				int leveltype = PlayerPrefs.GetInt ("leveltype" + i);
 				int published = PlayerPrefs.GetInt ("published" + i);
-				GameObject l = Instantiate(level, table) as GameObject;
+				GameObject l = Instantiate(level, table);
 				table.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, table.GetComponent<RectTransform>().sizeDelta.y + 120f);
 				l.transform.Find("label").Find("Text").GetComponent<Text>().text = levelload;
 				l.transform.Find("id").GetComponent<Id>().id = levelid;

@@ -41,8 +41,7 @@ public class Level_manager : MonoBehaviour {
         for (int i = 0; i < json.Length; i++)
         {
             json[i] = PlayerPrefs.GetString("level" + i);
-            LevelDictionary ld = new LevelDictionary();
-            ld = JsonUtility.FromJson<LevelDictionary>(json[i]);
+            LevelDictionary ld = JsonUtility.FromJson<LevelDictionary>(json[i]);
             if(ld != null)
             {
                 if(levels.ContainsKey(ld.levelName))

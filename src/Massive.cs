@@ -106,8 +106,8 @@ public class Massive : MonoBehaviour
             {
                 if (slots[i].transform.childCount > 0)
                 {
-                    ids[i] = slots[i].transform.GetChild(0).gameObject.GetComponent<Id>().id;
-                    rot_ids[i] = slots[i].transform.GetChild(0).transform.rotation;
+                    ids[i] = slots[i].transform.GetChild(0).GetComponent<Id>().id;
+                    rot_ids[i] = slots[i].transform.GetChild(0).rotation;
                 }
                 else
                 {
@@ -154,7 +154,6 @@ public class Massive : MonoBehaviour
         PlayButtons.SetActive(true);
 
         int search_iter = 0;
-        int search_iter_2 = 0;
 
         for (int i = 0; i < n; i++)
         {
@@ -288,7 +287,6 @@ public class Massive : MonoBehaviour
                         startPoint.x += 1.32f;
                         break;
                 }
-                search_iter_2++;
             }
             startPoint.y -= 1.29f;
             startPoint.z += 0.001f;

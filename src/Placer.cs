@@ -467,7 +467,7 @@ public class Placer : MonoBehaviour
     {
         Vector3 point = Camera.main.WorldToScreenPoint(GOposition);
         point.y = Screen.height - point.y;
-        return (Vector2)point;
+        return point;
     }
 
     private void DrawRectangle(Rect position)

@@ -20,8 +20,8 @@ public class RocketRotate : MonoBehaviour
 		joint = GetComponent<FixedJoint2D>();
         // ControlCar must already hold at least two entries; both are replaced by the buttons
         // found under Canvas/PlayButtons.
-        ControlCar[0] = GameObject.Find("Canvas").transform.Find("PlayButtons").transform.Find("Gas").GetComponent<ClickScript>();
-        ControlCar[1] = GameObject.Find("Canvas").transform.Find("PlayButtons").transform.Find("Drag").GetComponent<ClickScript>();
+        ControlCar[0] = GameObject.Find("Canvas").transform.Find("PlayButtons").Find("Gas").GetComponent<ClickScript>();
+        ControlCar[1] = GameObject.Find("Canvas").transform.Find("PlayButtons").Find("Drag").GetComponent<ClickScript>();
 
 		// Without a joint the component removes itself, and any exception thrown while rotating
 		// does the same.

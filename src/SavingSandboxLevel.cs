@@ -54,8 +54,7 @@ public class SavingSandboxLevel : MonoBehaviour
     {
         if (File.Exists(Application.persistentDataPath + "/" + levelName + ".level") == false)
         {
-            var file = File.Create(Application.persistentDataPath + "/" + levelName + ".level");
-            file.Dispose();
+            File.Create(Application.persistentDataPath + "/" + levelName + ".level").Dispose();
         }
         blocks = new Transform[map.childCount];
         json = new string[map.childCount];

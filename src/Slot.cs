@@ -46,9 +46,9 @@ public class Slot : MonoBehaviour, IDropHandler {
         try {
             // Only a neighbour holding a forRotationGrid part is touched, and only while that
             // part's rotation flag is on.
-            if(slot.number % mas.m != 0 && mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if(slot.number % mas.m != 0 && mas.slots[slot.number].transform.childCount > 0 && mas.slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
-                rg = mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>();
+                rg = mas.slots[slot.number].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
                     rg.transform.localEulerAngles = rg.rotXright;
                     // If both flips are set, the second assignment wins. On the vertical sides
@@ -70,9 +70,9 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //down
         try {
-            if((slot.number - 1) % mas.m != 0 && mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if((slot.number - 1) % mas.m != 0 && mas.slots[slot.number - 2].transform.childCount > 0 && mas.slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
-                rg = mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>();
+                rg = mas.slots[slot.number - 2].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
                     rg.transform.localEulerAngles = rg.rotXleft;
                     if(rg.flipX){
@@ -92,9 +92,9 @@ public class Slot : MonoBehaviour, IDropHandler {
         //leftx|
         try{
             // Horizontal neighbours get rotYbottom or rotYtop instead of the X rotations.
-            if(mas.GetComponent<Massive>().slots[slot.number - (mas.m + 1)].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if(mas.slots[slot.number - (mas.m + 1)].transform.childCount > 0 && mas.slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
-                rg = mas.GetComponent<Massive>().slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<forRotationGrid>();
+                rg = mas.slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
                     rg.transform.localEulerAngles = rg.rotYbottom;
                     if(rg.flipX){
@@ -113,9 +113,9 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //|xright
         try{
-            if(mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.childCount > 0 && mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
+            if(mas.slots[slot.number + (mas.m - 1)].transform.childCount > 0 && mas.slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
-                rg = mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<forRotationGrid>();
+                rg = mas.slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<forRotationGrid>();
                 if(rg.rotation == true){
                     rg.transform.localEulerAngles = rg.rotYtop;
                     if(rg.flipX){
@@ -125,7 +125,7 @@ public class Slot : MonoBehaviour, IDropHandler {
                         rg.GetComponent<Id>().id = rg.To;
                     }
                 }
-                print(mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.GetChild(0));
+                print(mas.slots[slot.number + (mas.m - 1)].transform.GetChild(0));
             }
         }
         catch {
@@ -138,8 +138,8 @@ public class Slot : MonoBehaviour, IDropHandler {
             // connect part. On each side it uses the rotation opposite to the one the first group
             // gives a neighbour. If nothing is being dragged, the access throws and the check is
             // skipped.
-            if(slot.number % mas.m != 0 && (mas.GetComponent<Massive>().slots[slot.number].transform.childCount > 0) && 
-            (mas.GetComponent<Massive>().slots[slot.number].transform.GetChild(0).GetComponent<connect>() != null)
+            if(slot.number % mas.m != 0 && (mas.slots[slot.number].transform.childCount > 0) && 
+            (mas.slots[slot.number].transform.GetChild(0).GetComponent<connect>() != null)
             && (DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null)){
                 forRotationGrid rg;
                 rg = DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>();
@@ -160,8 +160,8 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //down
         try {
-            if((slot.number - 1) % mas.m != 0 && (mas.GetComponent<Massive>().slots[slot.number - 2].transform.childCount > 0)
-            && (mas.GetComponent<Massive>().slots[slot.number - 2].transform.GetChild(0).GetComponent<connect>() != null)
+            if((slot.number - 1) % mas.m != 0 && (mas.slots[slot.number - 2].transform.childCount > 0)
+            && (mas.slots[slot.number - 2].transform.GetChild(0).GetComponent<connect>() != null)
             && (DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null)){
                 forRotationGrid rg;
                 rg = DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>();
@@ -183,8 +183,8 @@ public class Slot : MonoBehaviour, IDropHandler {
         //leftx|
         try{
             // Unlike the checks above, the last two fail silently without printing Error.
-            if(mas.GetComponent<Massive>().slots[slot.number - (mas.m + 1)].transform.childCount > 0
-            && mas.GetComponent<Massive>().slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<connect>() != null &&
+            if(mas.slots[slot.number - (mas.m + 1)].transform.childCount > 0
+            && mas.slots[slot.number - (mas.m + 1)].transform.GetChild(0).GetComponent<connect>() != null &&
             DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
                 rg = DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>();
@@ -203,8 +203,8 @@ public class Slot : MonoBehaviour, IDropHandler {
 
         //|xright
         try{
-            if(mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.childCount > 0 
-            && mas.GetComponent<Massive>().slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<connect>() != null 
+            if(mas.slots[slot.number + (mas.m - 1)].transform.childCount > 0 
+            && mas.slots[slot.number + (mas.m - 1)].transform.GetChild(0).GetComponent<connect>() != null 
             && DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>() != null){
                 forRotationGrid rg;
                 rg = DragHandeler.itemBeingDragged.GetComponent<forRotationGrid>();

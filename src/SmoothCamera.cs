@@ -63,7 +63,7 @@ public class SmoothCamera : MonoBehaviour
             }
 
             // Sets maximum zoom 23 and size 5; LookUp then overrides the size with 18.
-            GetComponent<SmoothCamera>().CloseSearch();
+            CloseSearch();
             
             // GameObject.Find returns null when no object is named finish, so reading transform
             // throws and the tag lookup is used instead.

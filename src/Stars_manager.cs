@@ -33,8 +33,8 @@ public class Stars_manager : MonoBehaviour {
         for (int i = 0; i < missionsList.childCount; i++)
         {
             // stats and image must have at least missionsList.childCount entries.
-            stats[i].text = missionsList.GetChild(i).transform.Find("text").GetComponent<Text>().text;
-            image[i].sprite = missionsList.GetChild(i).transform.Find("Image").GetComponent<Image>().sprite;
+            stats[i].text = missionsList.GetChild(i).Find("text").GetComponent<Text>().text;
+            image[i].sprite = missionsList.GetChild(i).Find("Image").GetComponent<Image>().sprite;
         }
         for (int b=0; b < missionsList.childCount; b++)
 		{

@@ -86,7 +86,7 @@ public class Table_loader : MonoBehaviour {
 		}
 		// The object four levels up must carry CreateLevel. Its Saver refreshes the stored level
 		// list.
-		transform.parent.transform.parent.transform.parent.transform.parent.GetComponent<CreateLevel> ().Saver (); // вызываем обновление списка уровней
+		transform.parent.parent.parent.parent.GetComponent<CreateLevel> ().Saver (); // вызываем обновление списка уровней
 		// Sets the container's width to 0 and cuts its height by 120, which takes one row's space
 		// out of the list.
 		transform.parent.GetComponent<RectTransform> ().sizeDelta =  new Vector2 (0, transform.parent.GetComponent<RectTransform> ().sizeDelta.y - 120); // уменьшаем размер родительского элемента на 120

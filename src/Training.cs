@@ -18,7 +18,7 @@ public class Training : MonoBehaviour {
             // Destroy takes effect at the end of the frame, so the rest of Start still runs.
             Destroy(gameObject);
         }
-        ratio = (float)Screen.width / (float)Screen.height;
+        ratio = (float)Screen.width / Screen.height;
         print(ratio);
         // A 1920x1080 screen gives about 1.78 and gets the phone layout; 2048x1536 gives about
         // 1.33 and gets the tablet layout.

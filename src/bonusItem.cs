@@ -19,7 +19,7 @@ public class bonusItem : MonoBehaviour
                 Array.checkBonuses += 1;
                 isTrigger = true;
             }
-            var inst = Instantiate(breakIce, transform.position, Quaternion.identity);
+            Instantiate(breakIce, transform.position, Quaternion.identity);
             print(other);
             Destroy(gameObject);
         }

@@ -14,9 +14,9 @@ public class mahatel : MonoBehaviour
     {
         force = GetComponent<ConstantForce2D>();
         anim = GetComponent<Animator>();
-        ControlCar[0] = GameObject.Find("Canvas").transform.Find("PlayButtons").transform.Find("Gas")
+        ControlCar[0] = GameObject.Find("Canvas").transform.Find("PlayButtons").Find("Gas")
             .GetComponent<ClickScript>();
-        ControlCar[1] = GameObject.Find("Canvas").transform.Find("PlayButtons").transform.Find("Drag")
+        ControlCar[1] = GameObject.Find("Canvas").transform.Find("PlayButtons").Find("Drag")
             .GetComponent<ClickScript>();
         if (GetComponent<FixedJoint2D>() == null)
         {

@@ -45,13 +45,13 @@ public class RateLevel : MonoBehaviour {
 				stars[i].SetActive(false);
 			}
 		}
-		var resumeDetails = new System.Collections.Specialized.NameValueCollection();
-		resumeDetails.Add("name", SavingSandboxLevel.levelName + ".level");
-		resumeDetails.Add("value", rating.ToString ());
+		var formValues = new System.Collections.Specialized.NameValueCollection();
+		formValues.Add("name", SavingSandboxLevel.levelName + ".level");
+		formValues.Add("value", rating.ToString ());
 
 		using var Client = new System.Net.WebClient();
 		try {
-			Client.UploadValues("http://levels.example/rate.php", "POST", resumeDetails);
+			Client.UploadValues("http://levels.example/rate.php", "POST", formValues);
 		} catch {
 			loading.SetActive (false);
 			yield break;

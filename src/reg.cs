@@ -33,13 +33,13 @@ public class reg : MonoBehaviour {
 			showError.Error ("Please, check your internet connection.");
 			return;
 		}
-		var resumeDetails = new System.Collections.Specialized.NameValueCollection();
-		resumeDetails.Add("login", log);
+		var formValues = new System.Collections.Specialized.NameValueCollection();
+		formValues.Add("login", log);
 
 		using var Client = new System.Net.WebClient();
 		string result;
 		try {
-			result = System.Text.Encoding.UTF8.GetString (Client.UploadValues("http://levels.example/reg.php", "POST", resumeDetails));
+			result = System.Text.Encoding.UTF8.GetString (Client.UploadValues("http://levels.example/reg.php", "POST", formValues));
 		} catch {
 			showError.Error ("Please, check your internet connection.");
 			return;

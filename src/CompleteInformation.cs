@@ -28,7 +28,7 @@ public class CompleteInformation : MonoBehaviour {
 		}
 		
 		if(gamingTime) {
-			gameObject.GetComponent<Text>().text = Timer.coutText.text;
+			gameObject.GetComponent<Text>().text = Timer.countText.text;
 		}
 		
 		if(collectBonuses) {

@@ -10,7 +10,7 @@ public class ControlButtons : MonoBehaviour {
 	/// Static toggle state. Starting from 1, the Engine call in Start stops the wheels and sets it
 	/// to 0, and each later call flips it.
 	/// </summary>
-	public static int i = 1;
+	public static int engineState = 1;
 	GameObject[] vehicles;
     JointMotor2D motor;
 	
@@ -19,13 +19,13 @@ public class ControlButtons : MonoBehaviour {
 	}
 	
 	public void Engine () {
-		if(i == 0) {
+		if(engineState == 0) {
 			EnableWheel();
-			i = 1;		
+			engineState = 1;		
 		} else {
 
 			DisableWheel();
-			i = 0;
+			engineState = 0;
 		}
 		
 	}

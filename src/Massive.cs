@@ -362,7 +362,7 @@ public class Massive : MonoBehaviour
         }
 
         PlayButtons.SetActive(false);
-        ControlButtons.i = 1;
+        ControlButtons.engineState = 1;
         Camera.main.orthographicSize = 5;
         Panel.SetActive(true);
         Timer.time = 0;

@@ -7,12 +7,12 @@ using UnityEngine.UI;
 
 public class Timer : MonoBehaviour {
     public static int time;
-    public static Text coutText;
+    public static Text countText;
     public static bool cancel;
     
     // Use this for initialization
     void Start () {
-        coutText = GetComponent<Text>();
+        countText = GetComponent<Text>();
         cancel = false;
         InvokeRepeating("RunTimer", 1.0f, 1.0f);
     }
@@ -31,14 +31,14 @@ public class Timer : MonoBehaviour {
         int sec = time%60;
         if(sec < 10){
             if(min < 10){
-                coutText.text = "0" + min + ":0" + sec;
+                countText.text = "0" + min + ":0" + sec;
             } else {
-                coutText.text = min + ":0" + sec;
+                countText.text = min + ":0" + sec;
             }
         }else if(min < 10){
-            coutText.text = "0" + min + ":" + sec;
+            countText.text = "0" + min + ":" + sec;
         } else {
-            coutText.text = min + ":" + sec;
+            countText.text = min + ":" + sec;
         }
     }
     /* -------------- end timer ---------------- */

@@ -190,7 +190,7 @@ public class PlayTests : SceneTest
         GameObject wheel = Obj("Wheel", null, typeof(WheelJoint2D));
         wheel.tag = "vehicle";
         var button = Obj("Engine", null, typeof(Image), typeof(ControlButtons)).GetComponent<ControlButtons>();
-        ControlButtons.i = 1;
+        ControlButtons.engineState = 1;
         Host.Frame();
         Assert.Equal(Color.gray, button.GetComponent<Image>().color);
         button.Engine();
@@ -260,7 +260,7 @@ public class PlayTests : SceneTest
         {
             Timer.time = c.time;
             Host.Seconds(1);
-            Assert.Equal(c.text, Timer.coutText.text);
+            Assert.Equal(c.text, Timer.countText.text);
         }
     }
 

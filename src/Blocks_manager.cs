@@ -66,7 +66,7 @@ public class Blocks_manager : MonoBehaviour
 		{
 			for (int i = 0; i < block.Value; i++)
 			{
-				Instantiate(instBlocks[sBlock(block.Key)], slots[slotId].transform);
+				Instantiate(instBlocks[PrefabIndex(block.Key)], slots[slotId].transform);
 			}
 			if (block.Value > 0)
 			{
@@ -78,7 +78,7 @@ public class Blocks_manager : MonoBehaviour
 	/// Maps a block id to the index of the first prefab whose Id component matches, or -1 when none
 	/// does.
 	/// </summary>
-	int sBlock(int id)
+	int PrefabIndex(int id)
 	{
 		for(int i = 0; i < instBlocks.Length; i++)
 		{

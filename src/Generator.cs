@@ -22,7 +22,7 @@ public class Generator : MonoBehaviour {
 	private float x;
 	private float y;
 	private float  i;
-	private bool flag;
+	private bool plateau;
 	public float ratio = 1;
 
     void OnEnable () {
@@ -34,7 +34,7 @@ public class Generator : MonoBehaviour {
             i += ratio;
             if (k % 2 != 0)
             {
-                if (flag == false)
+                if (plateau == false)
                 {
                     x += 1;
                     y += 1;
@@ -44,7 +44,7 @@ public class Generator : MonoBehaviour {
             }
             else
             {
-				if(flag == false) {
+				if(plateau == false) {
 					x += Random.Range(randomX.x, randomX.y);
 					y += Random.Range(randomY.x, randomY.y);
 				}				
@@ -53,15 +53,15 @@ public class Generator : MonoBehaviour {
 			
 			if (k % platoIndexOn == 0)
             {
-                flag = true;
+                plateau = true;
             }
             // Off is tested after on, so with 20 and 40 the flag is set for points 20 to 39,
             // cleared at 40, and set again at 60.
             if (k % platoIndexOff == 0)
             {
-                flag = false;
+                plateau = false;
             }			
-			if (flag == true)
+			if (plateau == true)
             {
 				float j = Random.Range(randomPlato.x, randomPlato.y);
 				lineRenderer.SetPosition(k, new Vector2((i * widthScale + x) / detailScale, (Mathf.Cos(i * j) - y) * hightScale) / detailScale);
@@ -74,6 +74,6 @@ public class Generator : MonoBehaviour {
 		i = 0;
 		x = 0;
 		y = 0;
-		flag = false;
+		plateau = false;
 	}
 }

@@ -34,7 +34,7 @@ public class Menu : MonoBehaviour
     /// True once the orbits "show" animation has played, so the "close" animation plays only once
     /// when the player leaves pan 2.
     /// </summary>
-    bool orbites;
+    bool orbitsShown;
     [Header("Other")]
     public GameObject mainMenu;
     public GameObject sunList;
@@ -201,11 +201,11 @@ public class Menu : MonoBehaviour
                             {
                                 // Coming to pan 1 from pan 2 retracts the orbits before the moon
                                 // fade starts.
-                                if (orbites)
+                                if (orbitsShown)
                                 {
 
                                     orbits.GetComponent<Animation>().Play("close");
-                                    orbites = false;
+                                    orbitsShown = false;
                                   
                                 }
                                 material.color = new Color(1f, 1f, 1f, 0.99f);
@@ -219,12 +219,12 @@ public class Menu : MonoBehaviour
                     {
                         // If orbits is missing, the exception is caught and the switch is left at
                         // once, so this frame neither fades the background nor changes the items.
-                        if (!orbites)
+                        if (!orbitsShown)
                         {
                             try
                             {
                                 orbits.GetComponent<Animation>().Play("show");
-                                orbites = true;
+                                orbitsShown = true;
                             }
                             catch
                             {
@@ -248,10 +248,10 @@ public class Menu : MonoBehaviour
                     }
                 case 3:
                     {
-                        if (orbites)
+                        if (orbitsShown)
                         {
                             orbits.GetComponent<Animation>().Play("close");
-                            orbites = false;
+                            orbitsShown = false;
                         }
                         if (material.mainTexture != sandboxSide)
                         {

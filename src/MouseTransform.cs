@@ -4,7 +4,7 @@ public class MouseTransform : MonoBehaviour
 {
     private Vector3 Res;
     private Vector3 Origin;
-    private Vector3 Temp;
+    private Vector3 PointerOffset;
     private bool Drag = false;
     Camera mainCam;
     Vector3 targetPos;
@@ -24,7 +24,7 @@ public class MouseTransform : MonoBehaviour
     {
         if (Input.GetMouseButton(0))
         {
-            Temp = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.transform.position;
+            PointerOffset = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.transform.position;
             if (Drag == false)
             {
                 startPos = mainCam.transform.position;
@@ -44,7 +44,7 @@ public class MouseTransform : MonoBehaviour
             {
                 if (!Massive.isPause)
                 {
-                    targetPos = (Origin - Temp);
+                    targetPos = (Origin - PointerOffset);
                     targetPos = new Vector3(Mathf.Clamp(targetPos.x, cam.clampPositionBottomLeft.x + mainCam.orthographicSize + 8, cam.clampPositionTopRight.x - mainCam.orthographicSize + 8), Mathf.Clamp(targetPos.y, cam.clampPositionBottomLeft.y + mainCam.orthographicSize + 8, cam.clampPositionTopRight.y - mainCam.orthographicSize + 8), targetPos.z);
                     mainCam.transform.position = targetPos;
                 }

@@ -535,11 +535,11 @@ public class Placer : MonoBehaviour
         finalPosition.z = 0;
         try
         {
-            var gameObject = Instantiate(blocks[id]).transform;
+            var block = Instantiate(blocks[id]).transform;
 
-            gameObject.transform.position = finalPosition;
-            gameObject.transform.parent = map;
-            events[eventCount].Push(gameObject);
+            block.position = finalPosition;
+            block.parent = map;
+            events[eventCount].Push(block);
         }
         catch
         {

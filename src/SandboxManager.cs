@@ -32,9 +32,9 @@ public class SandboxManager : MonoBehaviour
         fns.shadow = Shadow;
         fns.clearLevel = ClearLevel;
 
-        Transform temp = GameObject.FindGameObjectWithTag("spawn").transform;
-        defaultCameraPos.position = new Vector2(temp.position.x, temp.position.y + 1.32f);
-        Destroy(temp.gameObject);
+        Transform spawn = GameObject.FindGameObjectWithTag("spawn").transform;
+        defaultCameraPos.position = new Vector2(spawn.position.x, spawn.position.y + 1.32f);
+        Destroy(spawn.gameObject);
 
         mas.temp = new Vector2(defaultCameraPos.position.x - 4.25f, defaultCameraPos.position.y + 3.75f);
         mas.startPoint = new Vector2(defaultCameraPos.position.x - 4.25f, defaultCameraPos.position.y + 3.75f);

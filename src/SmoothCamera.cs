@@ -54,8 +54,8 @@ public class SmoothCamera : MonoBehaviour
             // Screens wider than 2:1, such as 2340 by 1080 at about 2.17, raise the default camera
             // point by 0.31 units and scale the LevelCleared and Missions panels to 0.9.
             if(ratio > 2.0f){
-                Transform temp = GameObject.Find("defaultCameraPosition").transform;
-                temp.position = new Vector3(temp.position.x, temp.position.y + 0.31f, temp.position.z); 
+                Transform defaultPoint = GameObject.Find("defaultCameraPosition").transform;
+                defaultPoint.position = new Vector3(defaultPoint.position.x, defaultPoint.position.y + 0.31f, defaultPoint.position.z); 
 
                 Transform canv = GameObject.Find("Canvas").transform;
                 canv.Find("LevelCleared").GetComponent<enablingSizeAnim>().toScale = new Vector2(0.9f, 0.9f);

@@ -12,8 +12,8 @@ public class soundPlay : MonoBehaviour
 
     public static bool playHover;
     public static bool playHelic;
-    private bool isPLayingHv;
-    private bool isPLayingHc;
+    private bool isPlayingHover;
+    private bool isPlayingHelic;
 
     private bool PlaySound(AudioSource sound){
         sound.mute = false;
@@ -24,21 +24,21 @@ public class soundPlay : MonoBehaviour
     void Update()
     {
         if(playHover){
-            if(!isPLayingHv){
-                isPLayingHv = PlaySound(soundhover);
+            if(!isPlayingHover){
+                isPlayingHover = PlaySound(soundhover);
             }
         } else {
             soundhover.mute = true;
-            isPLayingHv = false;
+            isPlayingHover = false;
         }
         
         if(playHelic){
-            if(!isPLayingHc){
-                isPLayingHc = PlaySound(soundHelic);
+            if(!isPlayingHelic){
+                isPlayingHelic = PlaySound(soundHelic);
             }
         } else {
             soundHelic.mute = true;
-            isPLayingHc = false;
+            isPlayingHelic = false;
         }
     }
 }

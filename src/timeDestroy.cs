@@ -7,20 +7,20 @@ using UnityEngine;
 
 public class timeDestroy : MonoBehaviour {
     SpriteRenderer sprite;
-    float tmp;
+    float alpha;
     public bool stone = false;
     void Start(){
         sprite = GetComponent<SpriteRenderer>();
-        tmp = sprite.color.a;
+        alpha = sprite.color.a;
         StartCoroutine(Destroy());
     }
 
     System.Collections.IEnumerator Destroy(){
-       while (tmp >= 0){
+       while (alpha >= 0){
            yield return new WaitForSeconds(0.1f);
-            sprite.color = new Color(1,1,1,tmp);
-            tmp -= 0.05f;
-            if(stone && tmp <= 0.5f){
+            sprite.color = new Color(1,1,1,alpha);
+            alpha -= 0.05f;
+            if(stone && alpha <= 0.5f){
                 GetComponent<PolygonCollider2D>().enabled = false;
             }
        }

@@ -40,7 +40,7 @@ public class uploadLevel : MonoBehaviour
     public InputField searchAuthor;
     public CreateLevel createLevel;
 
-    int  types;
+    int  sortType;
     //search results are not paged
     bool searching;
 
@@ -55,7 +55,7 @@ public class uploadLevel : MonoBehaviour
     }
 
     public void Sort(int type){
-        types = type;
+        sortType = type;
         Refresh();
     }
 
@@ -147,7 +147,7 @@ public class uploadLevel : MonoBehaviour
             var ind = levelInfo[0].IndexOf("]");
             var name = levelInfo[0].Substring(ind + 1);
 
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
 
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
 
@@ -165,7 +165,7 @@ public class uploadLevel : MonoBehaviour
             }
 
 
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
             level.Find("pcount").GetComponent<Text>().text = levelInfo[3];
             level.Find("date").GetComponent<Text>().text = levelInfo[4];
@@ -194,13 +194,13 @@ public class uploadLevel : MonoBehaviour
             var ind = levelInfo[0].IndexOf("]");
             var name = levelInfo[0].Substring(ind + 1);
 
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
 
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
 
             //create level
 
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
 
             Transform rate = level.Find("rating");
@@ -242,13 +242,13 @@ public class uploadLevel : MonoBehaviour
 
 
         yield return new WaitForEndOfFrame();
-        NameValueCollection resumeDetails = new NameValueCollection();
-        resumeDetails.Add("start", start.ToString());
-        resumeDetails.Add("count", count.ToString());
-        resumeDetails.Add("type", types.ToString());
+        NameValueCollection formValues = new NameValueCollection();
+        formValues.Add("start", start.ToString());
+        formValues.Add("count", count.ToString());
+        formValues.Add("type", sortType.ToString());
         //donwload levels
         WebClient Client = new WebClient();
-        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/show.php"), "POST", resumeDetails));
+        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/show.php"), "POST", formValues));
         rows = response.Split('\n');
         scrollid += showCount;
         StartCoroutine(ShowList());
@@ -269,11 +269,11 @@ public class uploadLevel : MonoBehaviour
 
 
         yield return new WaitForEndOfFrame();
-        NameValueCollection resumeDetails = new NameValueCollection();
-        resumeDetails.Add("author", author);
+        NameValueCollection formValues = new NameValueCollection();
+        formValues.Add("author", author);
         //donwload levels
         WebClient Client = new WebClient();
-        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/author.php"), "POST", resumeDetails));
+        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/author.php"), "POST", formValues));
         rows = response.Split('\n');
         StartCoroutine(ShowAuthorList());
     }
@@ -328,11 +328,11 @@ public class uploadLevel : MonoBehaviour
         WebClient Client = new WebClient();
 
         yield return new WaitForEndOfFrame();
-        NameValueCollection resumeDetails = new NameValueCollection();
-        resumeDetails.Add("name",name);
-        resumeDetails.Add("type", type.ToString());
+        NameValueCollection formValues = new NameValueCollection();
+        formValues.Add("name",name);
+        formValues.Add("type", type.ToString());
         //donwload levels
-        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/search.php"), "POST", resumeDetails));
+        var response = System.Text.Encoding.UTF8.GetString(Client.UploadValues(new Uri("http://levels.example/search.php"), "POST", formValues));
         rows = response.Split('\n'); 
         StartCoroutine(SearchList());
     }
@@ -360,7 +360,7 @@ public class uploadLevel : MonoBehaviour
             var ind = levelInfo[0].IndexOf("]");
             var name = levelInfo[0].Substring(ind + 1);
 
-            int indtochka = name.LastIndexOf(".");
+            int dotIndex = name.LastIndexOf(".");
 
             level.Find("id").GetComponent<Id>().id = Convert.ToInt32(levelInfo[0].Substring(0, ind));
 
@@ -378,7 +378,7 @@ public class uploadLevel : MonoBehaviour
             }
 
 
-            level.Find("name").GetComponent<Text>().text = name.Substring(0, indtochka);
+            level.Find("name").GetComponent<Text>().text = name.Substring(0, dotIndex);
             level.Find("author").GetComponent<Text>().text = levelInfo[1];
             level.Find("pcount").GetComponent<Text>().text = levelInfo[3];
             level.Find("date").GetComponent<Text>().text = levelInfo[4];
@@ -398,10 +398,10 @@ public class uploadLevel : MonoBehaviour
         int ind = levelname.LastIndexOf('.');
 
         if (levelname.Substring(ind) == ".level") { 
-            NameValueCollection resumeDetails = new NameValueCollection();
-            resumeDetails.Add("author", author);
-            resumeDetails.Add("name", levelname.Substring(levelname.IndexOf("]") + 1));
-            Client.UploadValues(new Uri("http://levels.example/uploadLevel.php"), "POST", resumeDetails); 
+            NameValueCollection formValues = new NameValueCollection();
+            formValues.Add("author", author);
+            formValues.Add("name", levelname.Substring(levelname.IndexOf("]") + 1));
+            Client.UploadValues(new Uri("http://levels.example/uploadLevel.php"), "POST", formValues); 
             Table_loader.publishCount++;
             PlayerPrefs.SetInt("publishCount",Table_loader.publishCount);
             publishCount.text = "Published " + Table_loader.publishCount + "/10";

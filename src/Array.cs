@@ -86,15 +86,15 @@ public class Array:MonoBehaviour  {
             switch (mis.missionType)
             {
                 case Mission.MissionType.Time:
-                    mi.missionType = 0;
+                    mi.missionType = (int)MissionType.Time;
                     mi.value = mis.time;
                     break;
                 case Mission.MissionType.CountDetails:
-                    mi.missionType = 1;
+                    mi.missionType = (int)MissionType.CountDetails;
                     mi.value = mis.countDetails;
                     break;
                 case Mission.MissionType.Bonuses:
-                    mi.missionType = 2;
+                    mi.missionType = (int)MissionType.Bonuses;
                     mi.value = mis.countBonuses;
                     break;
             }
@@ -139,7 +139,7 @@ public class Array:MonoBehaviour  {
 
         switch (type)
         {
-            case 0: 
+            case (int)MissionType.Time:
                 string m,s;
                 if (Convert.ToInt32(value.text) > 59 && isTime == false)
                 {
@@ -157,7 +157,7 @@ public class Array:MonoBehaviour  {
                 }
                 else { errorC.Error("You have already added such a time mission."); return; }
                 break;
-            case 1:
+            case (int)MissionType.CountDetails:
                 if (isDetails == false)
                 {
                     isDetails = true;
@@ -165,7 +165,7 @@ public class Array:MonoBehaviour  {
                 }
                 else { errorC.Error("You have already added such a details mission."); return; }
                 break;
-            case 2:
+            case (int)MissionType.Bonuses:
                 if (isBonuses == false)
                 {
                     isBonuses = true;
@@ -186,13 +186,13 @@ public class Array:MonoBehaviour  {
 		mi.notifications = gameObject.GetComponent<Notifications>();
 		mi.missionText = missionText;
         switch (type){
-			case 0: mi.missionType = Mission.MissionType.Time;
+			case (int)MissionType.Time: mi.missionType = Mission.MissionType.Time;
 				mi.time = Convert.ToInt32(value.text);
 				break;
-			case 1: mi.countDetails = Convert.ToInt32(value.text); 
+			case (int)MissionType.CountDetails: mi.countDetails = Convert.ToInt32(value.text); 
 				mi.missionType = Mission.MissionType.CountDetails;
 				break;
-			case 2: mi.countBonuses = Convert.ToInt32(value.text); 
+			case (int)MissionType.Bonuses: mi.countBonuses = Convert.ToInt32(value.text); 
 				mi.missionType = Mission.MissionType.Bonuses;
 				break;
         }

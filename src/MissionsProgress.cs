@@ -15,7 +15,7 @@ public class MissionsProgress : MonoBehaviour
     void OnEnable()
     {
         float value = 0;
-        float ffill = 0;
+        float filled = 0;
         float passes = 0;
         for (int i = 0; i < missionsList.childCount; i++)
         {
@@ -25,8 +25,8 @@ public class MissionsProgress : MonoBehaviour
             }
         }
         value = passes / missionsList.childCount * 100;
-        ffill = passes / missionsList.childCount;
+        filled = passes / missionsList.childCount;
         percent.text = Mathf.Round(value) + "% done";
-        fill.fillAmount = ffill;
+        fill.fillAmount = filled;
     }
 }
